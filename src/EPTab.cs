@@ -1325,6 +1325,18 @@ namespace EPTab
 		}
 
 		/// <summary>
+		/// Fills the static name, method and text tables, in the order InitUIRes needs, and takes
+		/// the default icon from FRMRES.
+		/// </summary>
+		static EPTab()
+		{
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+			using (FRMRES res = new FRMRES()) DefImg = res.picTab.Image;
+		}
+
+		/// <summary>
 		/// Default constructor.
 		/// </summary>
 		public EPTab()

@@ -312,6 +312,17 @@ namespace EPTab
 		#endregion
 
 		#region Constructor and Init
+		/// <summary>
+		/// Fills the static tables in the order InitUIRes needs and takes the icon from FRMRES.
+		/// </summary>
+		static EPTabPage()
+		{
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+			using(FRMRES res = new FRMRES()) DefImg = res.picTabPage.Image;
+		}
+
 		public EPTabPage()
 		{
 			Init();

@@ -12,8 +12,8 @@ namespace EPTab {
 		/// Both picture boxes only carry tab icons read from the form's resources, stretched to 18
 		/// by 15 pixels.
 		/// </summary>
-		private System.Windows.Forms.PictureBox picTab;
-		private System.Windows.Forms.PictureBox picTabPage;
+		internal System.Windows.Forms.PictureBox picTab;
+		internal System.Windows.Forms.PictureBox picTabPage;
 		private System.ComponentModel.Container components = null;
 
 		public FRMRES() {
