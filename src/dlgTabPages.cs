@@ -437,11 +437,14 @@ namespace EPTab
                         if (tabControl1.TabPages.Count > 0)
                         {
                             // After a removal, the same index selects the next page. If the last
-                            // page was removed, it is clamped to the new last page.
+                            // page was removed, it is clamped to the new last page. The index may
+                            // not change, so no change event fires: the panes are refreshed here.
                             if (index >= tabControl1.TabPages.Count)
                                 index = tabControl1.TabPages.Count-1;
                             if (index < 0) break;
                             tabControl1.SelectedIndex = index;
+                            curPage = tabControl1.TabPages[index] as EPTabPage;
+                            showCurPage();
                         }
                         else
                         {

@@ -31,14 +31,18 @@ namespace EPTab.Tests
 			EPTab tab = Host.Tab(form, 2);
 			dlgTabPages dlg = new dlgTabPages();
 			dlg.LoadData((TabPages)tab[ID_TabPages].objProperty.getCoreValue());
+			// As in the shown dialog, the preview has a handle, so Mono raises its change events.
+			_ = dlg.Controls.OfType<EPTab>().Single().Handle;
 
 			Click(dlg, BT_NEW);
 			Assert.Equal(19, Rows<clsPropertyWnd>(dlg));
 			Assert.Equal(11, Rows<clsEventWnd>(dlg));
 			Click(dlg, BT_NEW);
-			Click(dlg, BT_LEFT);
 			Click(dlg, BT_NEW);
+			Click(dlg, BT_LEFT);
 			Click(dlg, BT_DEL);
+			Assert.Equal("Name: EP.Tab.Page4", dlg.Controls.OfType<clsPropertyWnd>().Single().Items[0]);
+			Click(dlg, BT_LEFT);
 			Click(dlg, BT_OK);
 
 			Assert.Equal(DialogResult.OK, dlg.DialogResult);
