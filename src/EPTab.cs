@@ -1664,6 +1664,8 @@ namespace EPTab
 		}
 
 		EPControl.frmDesign designer = null;
+		// The ancestors whose Move events the overlay follows, so they can be let go again.
+		ArrayList movedParents = new ArrayList();
 		public System.Windows.Forms.Control desiner
 		{
 			get {return designer;}
@@ -1684,11 +1686,14 @@ namespace EPTab
 		{
 			if (designer != null)
 			{
-				// After the control moves to another container, the new ancestors are subscribed
-				// so the overlay keeps following.
+				// After the control moves to another container, the old ancestors are let go and
+				// the new ones subscribed, so the overlay keeps following.
+				foreach (Control p in movedParents) p.Move -= new EventHandler(ctrl_Move);
+				movedParents.Clear();
 				for (Control p = Parent; p != null; p = p.Parent)
 				{
 					p.Move += new EventHandler(ctrl_Move);
+					movedParents.Add(p);
 				}
 				OnMoveSize();
 			}
@@ -1707,20 +1712,22 @@ namespace EPTab
         
         protected void removeDesigner()
         {
-            // Errors from Close are ignored, and the reference is always dropped, so
-            // createDesigner can make a fresh overlay later.
+            // Errors from Close are ignored, and the reference and the ancestor Move
+            // subscriptions are always dropped, so createDesigner can make a fresh overlay later.
             if (designer != null)
             {
                 try { designer.Close(); }
                 catch { }
                 designer = null;
+                foreach (Control p in movedParents) p.Move -= new EventHandler(ctrl_Move);
+                movedParents.Clear();
             }
         }
 
 		/// <summary>
 		/// At design time, an empty tab is covered by a 30% opaque overlay form that receives mouse
 		/// and key input for the designer. The handlers and ancestor Move subscriptions are added
-		/// only when the overlay is first created. Later calls only show it and place it again.
+		/// only when a new overlay is created. Later calls only show it and place it again.
 		/// </summary>
 		protected void createDesigner()
 		{
@@ -1739,6 +1746,7 @@ namespace EPTab
 				for (Control p = Parent; p != null; p = p.Parent)
 				{
 					p.Move += new EventHandler(ctrl_Move);
+					movedParents.Add(p);
 				}
 			}
 			designer.Opacity = 0.3;

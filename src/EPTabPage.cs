@@ -921,7 +921,9 @@ namespace EPTab
 						{
 							string sFile = (string)propDescs[ID_BKImage].objProperty.getValue();
 							// An empty path clears the image. A file that fails to load leaves the
-							// previous image, and the message is shown only in design mode.
+							// previous image, and the message is shown only in design mode. An image
+							// that is replaced or cleared is disposed.
+							Image old = this.BackgroundImage;
 							if(sFile.Length == 0)
 								this.BackgroundImage = null;
 							else
@@ -936,6 +938,7 @@ namespace EPTab
 										clsAppGlobals.MsgBox(null,exp.Message,clsAppGlobals.objUIText.GetText(ep.objMsg,(ushort)75),MessageBoxButtons.OK,MessageBoxIcon.Error);
 								}
 							}
+							if(old != null && old != this.BackgroundImage) old.Dispose();
 						}	
 							break;
 						case ID_Font:

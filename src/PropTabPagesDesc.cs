@@ -36,14 +36,17 @@ namespace EPTab {
 			// dialog.
 			if(cur.Owner==null) cur.Owner = objProperty.owner;
 
-			dlgTabPages frm = new dlgTabPages();
-			frm.LoadData(cur);
-			if(frm.ShowDialog(frmOwner)==DialogResult.OK) {
-				cur = frm.objRet;
-				retValue = cur;
-				// On OK the result is both returned through retValue and stored in the property.
-				objProperty.setProperty(retValue);
-				return true;
+			using(dlgTabPages frm = new dlgTabPages()) {
+				frm.LoadData(cur);
+				if(frm.ShowDialog(frmOwner)==DialogResult.OK) {
+					cur = frm.objRet;
+					// The pages are handed on, so they leave the dialog before it is disposed.
+					foreach(EPTabPage p in cur.Pages) p.Parent = null;
+					retValue = cur;
+					// On OK the result is both returned through retValue and stored in the property.
+					objProperty.setProperty(retValue);
+					return true;
+				}
 			}
 			return false;
 		}

@@ -1,3 +1,5 @@
+using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -22,6 +24,14 @@ namespace EPTab.Tests
 		static int Rows<T>(dlgTabPages dlg) where T : ListBox
 		{
 			return dlg.Controls.OfType<T>().Single().Items.Count;
+		}
+
+		/// <summary>How many times the tab's overlay follows this control's Move event.</summary>
+		static int MoveHandlers(Control c)
+		{
+			EventHandlerList list = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+			Delegate d = list[typeof(Control).GetField("MoveEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)];
+			return d == null ? 0 : d.GetInvocationList().Count(h => h.Method.Name == "ctrl_Move");
 		}
 
 		[Fact]
@@ -95,41 +105,62 @@ namespace EPTab.Tests
 		}
 
 		[Fact]
-		public void CancelLeavesTheTabAsItWas()
+		public void CancelLeavesTheTabAsItWasOkHandsOnThePagesAndTheEditorIsDisposed()
 		{
 			EPForm form = Host.Form();
 			EPTab tab = Host.TabWithPages(form, "A");
 			TabPage a = tab.TabPages[0];
-			int rowsAfterDelete = -1;
+			int rowsAfterFirstClick = -1;
+			int[] buttons = { BT_DEL, BT_CANCEL };
+			dlgTabPages dlg = null;
 			Timer timer = new Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
-				dlgTabPages dlg = Application.OpenForms.OfType<dlgTabPages>().FirstOrDefault();
+				dlg = Application.OpenForms.OfType<dlgTabPages>().FirstOrDefault();
 				if (dlg == null) return;
 				timer.Stop();
-				Click(dlg, BT_DEL);
-				rowsAfterDelete = Rows<clsPropertyWnd>(dlg) + Rows<clsEventWnd>(dlg);
-				Click(dlg, BT_CANCEL);
+				Click(dlg, buttons[0]);
+				rowsAfterFirstClick = Rows<clsPropertyWnd>(dlg) + Rows<clsEventWnd>(dlg);
+				Click(dlg, buttons[1]);
 			};
 			timer.Start();
 
 			object value = null;
 			Assert.False(tab[ID_TabPages].showSelectionDialog(form, ref value));
 
-			Assert.Equal(0, rowsAfterDelete);
+			Assert.True(dlg.IsDisposed);
+			Assert.Equal(0, rowsAfterFirstClick);
 			Assert.Equal(new[] { a }, tab.TabPages.Cast<TabPage>());
 			Assert.Equal("A", a.Text);
+
+			buttons = new[] { BT_NEW, BT_OK };
+			timer.Start();
+			Assert.True(tab[ID_TabPages].showSelectionDialog(form, ref value));
+			bool bReload = false;
+			tab.OnPropertyChange(ID_TabPages, value, ref bReload);
+
+			Assert.True(dlg.IsDisposed);
+			Assert.Equal(2, tab.TabCount);
+			Assert.False(tab.TabPages[1].IsDisposed);
 		}
 
 		[Fact]
 		public void AnEmptyTabShowsTheOverlayUntilItHasPagesOrCloses()
 		{
-			EPTab tab = Host.Tab(Host.Form(), 2);
+			EPForm form = Host.Form();
+			Panel first = new Panel(), second = new Panel();
+			form.Controls.Add(first);
+			form.Controls.Add(second);
+			EPTab tab = Host.Tab(first, 2);
 			tab.setProperty(ID_TabPages, null, new TabPages());
 			Assert.True(tab.desiner.Visible);
+			second.Controls.Add(tab);
+			tab.OnChangeContainer();
+			Assert.Equal(new[] { 0, 1, 1 }, new Control[] { first, second, form }.Select(MoveHandlers));
 			tab.OnClosing();
 			Assert.Null(tab.desiner);
+			Assert.Equal(0, MoveHandlers(form));
 
 			tab.setProperty(ID_TabPages, null, new TabPages());
 			TabPages one = new TabPages();
@@ -137,6 +168,7 @@ namespace EPTab.Tests
 			tab.setProperty(ID_TabPages, null, one);
 			Assert.Null(tab.desiner);
 			Assert.Equal(1, tab.TabCount);
+			Assert.Equal(0, MoveHandlers(second) + MoveHandlers(form));
 		}
 	}
 }

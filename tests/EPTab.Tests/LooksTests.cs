@@ -66,7 +66,7 @@ namespace EPTab.Tests
 		}
 
 		[Fact]
-		public void BackgroundImageComesFromAFileAndABadFileKeepsTheOldOne()
+		public void BackgroundImageComesFromAFileABadFileKeepsTheOldOneAndAReplacedOneIsDisposed()
 		{
 			EPTabPage page = Host.Page(5, "A");
 			string bad = Path.Combine(Path.GetTempPath(), "eptab-bad.png");
@@ -92,9 +92,14 @@ namespace EPTab.Tests
 				clsAppGlobals.RunMode = false;
 				Console.SetError(stderr);
 			}
-			Assert.Equal(Color.Green.ToArgb(), ((Bitmap)page.BackgroundImage).GetPixel(1, 1).ToArgb());
+			Image green = page.BackgroundImage;
+			Assert.Equal(Color.Green.ToArgb(), ((Bitmap)green).GetPixel(1, 1).ToArgb());
+			page.setProperty(12, null, ImageFile("eptab-yellow.png", Color.Yellow));
+			Assert.Throws<ArgumentException>(() => green.Width);
+			Image yellow = page.BackgroundImage;
 			page.setProperty(12, null, "");
 			Assert.Null(page.BackgroundImage);
+			Assert.Throws<ArgumentException>(() => yellow.Width);
 		}
 
 		[Fact]
