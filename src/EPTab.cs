@@ -236,10 +236,10 @@ namespace EPTab
 
             // objMethods entries are indexed by the IDM_ constants, and DO switches on the same
             // IDs. Keep these three in step.
-            objMethods[0] = new EPControl.clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
+            objMethods[IDM_SetProp] = new EPControl.clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
             EPControl.clsPropPerformerPropDesc perfPropDec = new EPControl.clsPropPerformerPropDesc();
             perfPropDec.bRestrictToOwner = true;
-            perfPropDec.nAttributes = 2;
+            perfPropDec.nAttributes = EPControl.clsPropertyDesc.ATTR_NOREADONLY;
             perfPropDec.bAllowInPlaceEdit = false;
             objMethods[IDM_SetProp].DefineParameter(0, "Property", "The property to change", perfPropDec);
             objMethods[IDM_SetProp].DefineParameter(1, "Value", "The value to set the property to", new EPControl.clsPropertyDesc());
@@ -361,7 +361,7 @@ namespace EPTab
                         }
                         catch { }
                         break;
-                    case 2:	//assign act
+                    case IDM_AssignActs:
                         EPControl.clsEventID evid = objAction.methodParams[0].getCoreValue() as EPControl.clsEventID;
                         if (evid != null)
                         {
@@ -434,7 +434,7 @@ namespace EPTab
 		{
 			// The Name property starts as the current instance name.
 			string sjName = ((EPControl.Iepid)this).InstanceName;
-			propDescs[0].objProperty.setProperty(sjName);
+			propDescs[ID_Name].objProperty.setProperty(sjName);
 			this.BackColor = Color.FromArgb(-1250856);
 			// New controls count as loaded, so later page edits are merged immediately.
 			bLoaded = true;
@@ -773,7 +773,7 @@ namespace EPTab
 		{
 			propDescs[ID_Name] = new EPControl.clsPropertyDesc(ID_Name, false, "");
             propDescs[ID_Name].bRuntimeReadOnly = true;
-            propDescs[ID_Name].nAttributes = 1;
+            propDescs[ID_Name].nAttributes = EPControl.clsPropertyDesc.ATTR_READONLY;
 
             propDescs[ID_Left] = new EPControl.clsPropertyDesc(ID_Left, true, 0);
             propDescs[ID_Top] = new EPControl.clsPropertyDesc(ID_Top, true, 0);

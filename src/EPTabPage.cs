@@ -213,20 +213,20 @@ namespace EPTab
 			EventNames[10]= "KeyPress";
 			EventDescs[10] = "Occurs when a keyboard key is pressed. Each key is one event. You may assign actions to each key.";
 
-			objMethods[0] = new clsMethod("SetText","Set Text of the object.",IDM_SetText,1);
-			objMethods[0].DefineParameter(0,"Text","The text to set.",
+			objMethods[IDM_SetText] = new clsMethod("SetText","Set Text of the object.",IDM_SetText,1);
+			objMethods[IDM_SetText].DefineParameter(0,"Text","The text to set.",
 				new clsPropMultiLangStringDesc(0,false,""));
 
-			objMethods[1] = new clsMethodSetProp("Set property","Change the property of this object",IDM_SetProp,2);
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property","Change the property of this object",IDM_SetProp,2);
 			clsPropPerformerPropDesc pspProperty = new clsPropPerformerPropDesc();
 			pspProperty.bRestrictToOwner = true;
 			pspProperty.nAttributes = clsPropertyDesc.ATTR_NOREADONLY;
 			pspProperty.bAllowInPlaceEdit = false;
-			objMethods[1].DefineParameter(0,"Property","The property to change",pspProperty);
-			objMethods[1].DefineParameter(1,"Value","The value to set the property to",
+			objMethods[IDM_SetProp].DefineParameter(0,"Property","The property to change",pspProperty);
+			objMethods[IDM_SetProp].DefineParameter(1,"Value","The value to set the property to",
 				new clsPropertyDesc());
 
-			objMethods[2] = new clsMethod("AssignActions","Assign actions to an event.",IDM_AssignActs,2);
+			objMethods[IDM_AssignActs] = new clsMethod("AssignActions","Assign actions to an event.",IDM_AssignActs,2);
 			clsEventID evtID = new clsEventID();
 			clsPerformer ctrl = new clsPerformer();
 			ctrl.ControlID = 0;
@@ -235,8 +235,8 @@ namespace EPTab
 			evtID.EventOwner = ctrl;
 			clsPropEventDesc pevtInfo = new clsPropEventDesc(0,false,evtID);
 			pevtInfo.bWritableEvent = false;
-			objMethods[2].DefineParameter(0,"Event","The event to assign the actions to.",pevtInfo);
-			objMethods[2].DefineParameter(1,"Actions","The action(s) to be assigned to the event.",
+			objMethods[IDM_AssignActs].DefineParameter(0,"Event","The event to assign the actions to.",pevtInfo);
+			objMethods[IDM_AssignActs].DefineParameter(1,"Actions","The action(s) to be assigned to the event.",
 				new clsPropActionsDesc(1,false,null));
 		}
 
@@ -686,114 +686,114 @@ namespace EPTab
 		#region IProperties members
 		private static void initPropertyNames()
 		{
-			PROPNames[0] = "Name";
-			PROPDescs[0] = "TabPage name";
+			PROPNames[ID_Name] = "Name";
+			PROPDescs[ID_Name] = "TabPage name";
 
-			PROPNames[1] = "Left";
-			PROPDescs[1] = "Left side position";
+			PROPNames[ID_Left] = "Left";
+			PROPDescs[ID_Left] = "Left side position";
 
-			PROPNames[2] = "Top";
-			PROPDescs[2] = "Top side position";
+			PROPNames[ID_Top] = "Top";
+			PROPDescs[ID_Top] = "Top side position";
 
-			PROPNames[3] = "Width";
-			PROPDescs[3] = "Width";
+			PROPNames[ID_Width] = "Width";
+			PROPDescs[ID_Width] = "Width";
 
-			PROPNames[4] = "Height";
-			PROPDescs[4] = "Height";
+			PROPNames[ID_Height] = "Height";
+			PROPDescs[ID_Height] = "Height";
 
-			PROPNames[5] = "Visible";
-			PROPDescs[5] = "Determines whether it is visible or hidden. ";
+			PROPNames[ID_Visible] = "Visible";
+			PROPDescs[ID_Visible] = "Determines whether it is visible or hidden. ";
 			
-			PROPNames[6] = "Enabled";
-			PROPDescs[6] = "Indicates whether it is enabled. ";
+			PROPNames[ID_Enabled] = "Enabled";
+			PROPDescs[ID_Enabled] = "Indicates whether it is enabled. ";
 
-			PROPNames[7] = "Text";
-			PROPDescs[7] = "TabPage caption";
+			PROPNames[ID_Text] = "Text";
+			PROPDescs[ID_Text] = "TabPage caption";
 
-			PROPNames[8] = "Cursor";
-			PROPDescs[8] = "The cursor that appears when the mouse passes over the object";
+			PROPNames[ID_Cursor] = "Cursor";
+			PROPDescs[ID_Cursor] = "The cursor that appears when the mouse passes over the object";
 
-			PROPNames[9] = "ToolTipText";
-			PROPDescs[9] = "Gets or sets the ToolTip text for this tab.";
+			PROPNames[ID_ToolTip] = "ToolTipText";
+			PROPDescs[ID_ToolTip] = "Gets or sets the ToolTip text for this tab.";
 
-			PROPNames[10] = "BackColor";
-			PROPDescs[10] = "Background color";
+			PROPNames[ID_BKcolor] = "BackColor";
+			PROPDescs[ID_BKcolor] = "Background color";
 			
-			PROPNames[11] = "ForeColor";
-			PROPDescs[11] = "Text color";
+			PROPNames[ID_Forecolor] = "ForeColor";
+			PROPDescs[ID_Forecolor] = "Text color";
 			
-			PROPNames[12] = "BackgroundImage";
-			PROPDescs[12] = "Background image";
+			PROPNames[ID_BKImage] = "BackgroundImage";
+			PROPDescs[ID_BKImage] = "Background image";
 			
-			PROPNames[13] = "Font";
-			PROPDescs[13] = "Text font";
+			PROPNames[ID_Font] = "Font";
+			PROPDescs[ID_Font] = "Text font";
 
-			PROPNames[14] = "BorderStyle";
-			PROPDescs[14] = "Controls the border style of the tab page.";
+			PROPNames[ID_Border] = "BorderStyle";
+			PROPDescs[ID_Border] = "Controls the border style of the tab page.";
 			
-			PROPNames[15] = "Menu";
-			PROPDescs[15] = "The context menu associated with it";
+			PROPNames[ID_Menu] = "Menu";
+			PROPDescs[ID_Menu] = "The context menu associated with it";
 
-			PROPNames[16] = "ImageIndex";
-			PROPDescs[16] = "This property indicates which the image in the ImageList property of the TabControl is to be displayed on the TabPage header. 0 indicates the first image; 1 indicates the second image, and so on.";
+			PROPNames[ID_ImageIndex] = "ImageIndex";
+			PROPDescs[ID_ImageIndex] = "This property indicates which the image in the ImageList property of the TabControl is to be displayed on the TabPage header. 0 indicates the first image; 1 indicates the second image, and so on.";
 
-			PROPNames[17] = "RightToLeft";
-			PROPDescs[17] = "Indicates whether the text will be displayed from right to left for RTL languages.";
+			PROPNames[ID_RightToLeft] = "RightToLeft";
+			PROPDescs[ID_RightToLeft] = "Indicates whether the text will be displayed from right to left for RTL languages.";
 
-			PROPNames[18] = "Index";
-			PROPDescs[18] = "Indicates the position of this tab page. 0 indicates the first tab, 1 indicates the second tab, and so on.";
+			PROPNames[ID_Index] = "Index";
+			PROPDescs[ID_Index] = "Indicates the position of this tab page. 0 indicates the first tab, 1 indicates the second tab, and so on.";
 		}
 
 		private void initPropertyTypes()
 		{
 			// Name
-			propDescs[ID_Name] = new clsPropertyDesc(0,false,"");
+			propDescs[ID_Name] = new clsPropertyDesc(ID_Name,false,"");
 			propDescs[ID_Name].bRuntimeReadOnly = true;
 			propDescs[ID_Name].nAttributes = clsPropertyDesc.ATTR_READONLY;
 
 			// Int
-			propDescs[ID_Left] = new clsPropertyDesc(1,false,0);
+			propDescs[ID_Left] = new clsPropertyDesc(ID_Left,false,0);
 			propDescs[ID_Left].bReadOnly = true;
 			propDescs[ID_Left].bRuntimeReadOnly = true;
 
 			
-			propDescs[ID_Top] = new clsPropertyDesc(2,false,0);
+			propDescs[ID_Top] = new clsPropertyDesc(ID_Top,false,0);
 			propDescs[ID_Top].bReadOnly = true;
 			propDescs[ID_Top].bRuntimeReadOnly = true;
 			
-			propDescs[ID_Width] = new clsPropertyDesc(3,false,IDE_MouseIn);
+			propDescs[ID_Width] = new clsPropertyDesc(ID_Width,false,IDE_MouseIn);
 			propDescs[ID_Width].bReadOnly = true;
 			propDescs[ID_Width].bRuntimeReadOnly = true;
 			
-			propDescs[ID_Height] = new clsPropertyDesc(4,false,IDE_MouseIn);
+			propDescs[ID_Height] = new clsPropertyDesc(ID_Height,false,IDE_MouseIn);
 			propDescs[ID_Height].bReadOnly = true;
 			propDescs[ID_Height].bRuntimeReadOnly = true;
 			
 			// bool
-			propDescs[ID_Visible] = new clsPropBoolDesc(5,false,true);
+			propDescs[ID_Visible] = new clsPropBoolDesc(ID_Visible,false,true);
 			propDescs[ID_Visible].bReadOnly = true;
 			propDescs[ID_Visible].bRuntimeReadOnly = true;
 			
-			propDescs[ID_Enabled] = new clsPropBoolDesc(6,false,true);
+			propDescs[ID_Enabled] = new clsPropBoolDesc(ID_Enabled,false,true);
 			propDescs[ID_Enabled].bReadOnly = true;
 			propDescs[ID_Enabled].bRuntimeReadOnly = true;
 			
 			// String
-			propDescs[ID_Text] = new clsPropMultiLangStringDesc(7,false,"");
+			propDescs[ID_Text] = new clsPropMultiLangStringDesc(ID_Text,false,"");
 
 			// Cursor
-			propDescs[ID_Cursor] = new clsPropCursorDesc(8,true,new EPCursor());
+			propDescs[ID_Cursor] = new clsPropCursorDesc(ID_Cursor,true,new EPCursor());
 
 			// Tool tip
-			propDescs[ID_ToolTip] = new clsPropertyDesc(9,false,"");
+			propDescs[ID_ToolTip] = new clsPropertyDesc(ID_ToolTip,false,"");
 			
 			// Color
-			propDescs[ID_BKcolor] = new clsEPcolorDesc(10,true,0);
+			propDescs[ID_BKcolor] = new clsEPcolorDesc(ID_BKcolor,true,0);
 			
-			propDescs[ID_Forecolor] = new clsEPcolorDesc(11,true,0);
+			propDescs[ID_Forecolor] = new clsEPcolorDesc(ID_Forecolor,true,0);
 			
 			// Image
-			propDescs[ID_BKImage] = new clsPropFileDesc(12,false,"");
+			propDescs[ID_BKImage] = new clsPropFileDesc(ID_BKImage,false,"");
 			((clsPropFileDesc)propDescs[ID_BKImage]).sTitle = "Select image";
 			((clsPropFileDesc)propDescs[ID_BKImage]).sFilter = "All|*.bmp;*.jpg;*.gif;*.ico|Bitmap|*.bmp|Jpeg|*.jpg|Gif|*.gif|Icon|*.ico";
 			
@@ -804,23 +804,23 @@ namespace EPTab
 			objEPf.color = ForeColor;
 			objEPf.font = Font;
 
-			propDescs[ID_Font] = new clsPropFontDesc(13,true,0);
+			propDescs[ID_Font] = new clsPropFontDesc(ID_Font,true,0);
 			propDescs[ID_Font].objProperty = objFontProp;
 
 			// BorderStyle
-			propDescs[ID_Border] = new clsPropBorderStyleDesc(14,false,0);
+			propDescs[ID_Border] = new clsPropBorderStyleDesc(ID_Border,false,0);
 
 			// PerformerContextMenu
-			propDescs[ID_Menu] = new clsPropMenuPerformerDesc(15,false,null);
+			propDescs[ID_Menu] = new clsPropMenuPerformerDesc(ID_Menu,false,null);
 
 			// Image index
-			propDescs[ID_ImageIndex] = new PropImageIndexDesc(16,false,0);
+			propDescs[ID_ImageIndex] = new PropImageIndexDesc(ID_ImageIndex,false,0);
 
 			// RightToLeft
-			propDescs[ID_RightToLeft] = new clsPropRightToLeftDesc(17,true,0);
+			propDescs[ID_RightToLeft] = new clsPropRightToLeftDesc(ID_RightToLeft,true,0);
 
 			// Index
-			propDescs[ID_Index] = new clsPropertyDesc(18,false,-1);
+			propDescs[ID_Index] = new clsPropertyDesc(ID_Index,false,-1);
 			propDescs[ID_Index].bReadOnly = true;
 			propDescs[ID_Index].bRuntimeReadOnly = true;
 
