@@ -244,7 +244,7 @@ namespace EPTab
             objMethods[IDM_SetProp].DefineParameter(0, "Property", "The property to change", perfPropDec);
             objMethods[IDM_SetProp].DefineParameter(1, "Value", "The value to set the property to", new EPControl.clsPropertyDesc());
 
-            objMethods[IDM_Move] = new EPControl.clsMethod("Move", "Move it to a new position.", IDM_Move, ID_Left);
+            objMethods[IDM_Move] = new EPControl.clsMethod("Move", "Move it to a new position.", IDM_Move, 1);
             objMethods[IDM_Move].DefineParameter(0, "Point", "The new location.", new EPControl.clsPropPointDesc(0, false, new System.Drawing.Point(0, 0)));
 
             objMethods[IDM_AssignActs] = new EPControl.clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
@@ -778,9 +778,8 @@ namespace EPTab
             propDescs[ID_Left] = new EPControl.clsPropertyDesc(ID_Left, true, 0);
             propDescs[ID_Top] = new EPControl.clsPropertyDesc(ID_Top, true, 0);
 
-            // The default width and height are 100. IDE_MouseIn has that value.
-            propDescs[ID_Width] = new EPControl.clsPropertyDesc(ID_Width, true, IDE_MouseIn);
-            propDescs[ID_Height] = new EPControl.clsPropertyDesc(ID_Height, true, IDE_MouseIn);
+            propDescs[ID_Width] = new EPControl.clsPropertyDesc(ID_Width, true, 100);
+            propDescs[ID_Height] = new EPControl.clsPropertyDesc(ID_Height, true, 100);
 
 			propDescs[ID_Visible] = new EPControl.clsPropBoolDesc(ID_Visible, true, true);
 
@@ -1373,7 +1372,7 @@ namespace EPTab
 
 
 			objUIProperty = new EPControl.clsUIMessages(
-				PropertyCount, CatID, TYPENAME, IDE_MouseIn, "Properties");
+				PropertyCount, CatID, TYPENAME, 100, "Properties");
 			objUIPropertyDesc = new EPControl.clsUIMessages(
 				PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for (ushort i=0; i<PropertyCount; i++)

@@ -761,11 +761,11 @@ namespace EPTab
 			propDescs[ID_Top].bReadOnly = true;
 			propDescs[ID_Top].bRuntimeReadOnly = true;
 			
-			propDescs[ID_Width] = new clsPropertyDesc(ID_Width,false,IDE_MouseIn);
+			propDescs[ID_Width] = new clsPropertyDesc(ID_Width,false,100);
 			propDescs[ID_Width].bReadOnly = true;
 			propDescs[ID_Width].bRuntimeReadOnly = true;
 			
-			propDescs[ID_Height] = new clsPropertyDesc(ID_Height,false,IDE_MouseIn);
+			propDescs[ID_Height] = new clsPropertyDesc(ID_Height,false,100);
 			propDescs[ID_Height].bReadOnly = true;
 			propDescs[ID_Height].bRuntimeReadOnly = true;
 			
@@ -1120,7 +1120,7 @@ namespace EPTab
 				PropertyCount,
 				CatID,
 				TYPENAME,
-				IDE_MouseIn,
+				100,
 				"Properties");
 			objUIPropertyDesc = new clsUIMessages(
 				PropertyCount,
