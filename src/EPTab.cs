@@ -72,7 +72,7 @@ namespace EPTab
 		{
 			get
 			{
-				return EPControl.clsAppGlobals.objUIText.GetText(EPControl.ep.objCtrlTypes, (ushort)0);
+				return EPControl.clsAppGlobals.objUIText.GetText(EPControl.ep.objCtrlTypes, 0);
 			}
 		}
 
@@ -83,7 +83,7 @@ namespace EPTab
 		{
 			get
 			{
-				return EPControl.clsAppGlobals.objUIText.GetText(objUIType, (ushort)0);
+				return EPControl.clsAppGlobals.objUIText.GetText(objUIType, 0);
 			}
 			set
 			{
@@ -109,7 +109,7 @@ namespace EPTab
 		{
 			get
 			{
-				return EPControl.clsAppGlobals.objUIText.GetText(objUIType, (ushort)1);
+				return EPControl.clsAppGlobals.objUIText.GetText(objUIType, 1);
 			}
 			set
 			{
@@ -150,7 +150,7 @@ namespace EPTab
 			{
 				// Renaming marks the design as modified.
 				propDescs[ID_Name].objProperty.setProperty(value);
-				((EPControl.IProperties)this).Changed = true;
+				Changed = true;
 			}
 		}
 
@@ -250,8 +250,8 @@ namespace EPTab
             objMethods[IDM_AssignActs] = new EPControl.clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
             EPControl.clsEventID evID = new EPControl.clsEventID();
             EPControl.clsPerformer evOwner = new EPControl.clsPerformer();
-            evOwner.ControlID = (uint)0;
-            evOwner.PageID = (uint)0;
+            evOwner.ControlID = 0;
+            evOwner.PageID = 0;
             // The default event for AssignActions is Click on control 0 of page 0. propEvent is
             // not writable, so that event itself cannot be edited.
             evID.EventID = IDE_Click;
@@ -344,7 +344,7 @@ namespace EPTab
                         EPControl.clsPerformerProp vpp = objAction.methodParams[0].getValue() as EPControl.clsPerformerProp;
                         if (vpp != null && ppp != null)
                         {
-                            ((EPControl.IProperties)this).setProperty(
+                            setProperty(
                                 vpp.PropertyID,
                                 vpp.AdditionalID,
                                 objAction.methodParams[1].getCoreValue(vpp.AdditionalID));
@@ -370,7 +370,7 @@ namespace EPTab
                             {
                                 // getEventByID also resolves per-key IDs, so actions can be
                                 // assigned to a single key.
-                                EPControl.IEvent ictl = ((EPControl.IPerformer)this).getEventByID(evid.EventID);
+                                EPControl.IEvent ictl = getEventByID(evid.EventID);
                                 if (ictl != null && EPControl.clsAppGlobals.OnLoadEventHandler != null)
                                 {
                                     // Nothing is assigned when the host has not set
@@ -424,7 +424,7 @@ namespace EPTab
 		{
 			// Reapplying the font property refreshes the text after a language change.
 			bool a = false;
-			((EPControl.IProperties)this).OnPropertyChange(ID_Font, null, ref a);
+			OnPropertyChange(ID_Font, null, ref a);
 		}
 
 		/// <summary>
@@ -433,8 +433,7 @@ namespace EPTab
 		public void setDefault()
 		{
 			// The Name property starts as the current instance name.
-			string sjName = ((EPControl.Iepid)this).InstanceName;
-			propDescs[ID_Name].objProperty.setProperty(sjName);
+			propDescs[ID_Name].objProperty.setProperty(InstanceName);
 			this.BackColor = Color.FromArgb(-1250856);
 			// New controls count as loaded, so later page edits are merged immediately.
 			bLoaded = true;
@@ -455,7 +454,7 @@ namespace EPTab
                 // OnPropertyChange. Every other stored value is pushed into the control once.
                 for (int i = 1; i < PropertyCount; i++)
                 {
-                    ((EPControl.IProperties)this).OnPropertyChange(i, null, ref bReload);
+                    OnPropertyChange(i, null, ref bReload);
                 }
 			}
 			catch (Exception ex)
@@ -989,8 +988,7 @@ namespace EPTab
                             if (imgList != null)
                             {
                                 imgList.OnDeserialize();
-                                System.Windows.Forms.ImageList img = imgList.GetImages();
-                                ImageList = img;
+                                ImageList = imgList.GetImages();
                             }
                         }
                         break;
@@ -1269,7 +1267,7 @@ namespace EPTab
             if (b)
             {
                 bool bReload = false;
-                ((EPControl.IProperties)this).OnPropertyChange(index, oValue, ref bReload);
+                OnPropertyChange(index, oValue, ref bReload);
             }
 		}
 
@@ -1320,7 +1318,6 @@ namespace EPTab
 			Init();
 			EPControl.clsPerformerSerializer perf = new EPControl.clsPerformerSerializer(this);
 			perf.Load(info, context);
-			short ver = perf.VERSION;
 		}
 
 		/// <summary>
@@ -1573,7 +1570,7 @@ namespace EPTab
 		{
             // Runs the first deserialization pass on every control on every page, to any depth,
             // before OnDeserialize2.
-            TabControl.TabPageCollection tabs = (TabPages as TabControl.TabPageCollection);
+            TabControl.TabPageCollection tabs = TabPages;
             if (tabs != null)
             {
                 for (int i = 0; i < tabs.Count; i++)
@@ -1643,7 +1640,7 @@ namespace EPTab
                 {
                     selIdx = 0;
                 }
-                TabControl.TabPageCollection tabs = (TabPages as TabControl.TabPageCollection);
+                TabControl.TabPageCollection tabs = TabPages;
                 if (tabs != null)
                 {
                     for (int i = 0; i < tabs.Count; i++)

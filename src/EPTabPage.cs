@@ -340,7 +340,7 @@ namespace EPTab
 		{
 			get
 			{
-	            return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)0);
+	            return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, 0);
 			}
 		}
 
@@ -348,7 +348,7 @@ namespace EPTab
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType, (ushort)0);
+				return clsAppGlobals.objUIText.GetText(objUIType, 0);
 			}
 			set { TYPENAME = value; }
 		}
@@ -365,7 +365,7 @@ namespace EPTab
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType, (ushort)1);
+				return clsAppGlobals.objUIText.GetText(objUIType, 1);
 			}
 			set
 			{
@@ -400,7 +400,7 @@ namespace EPTab
 			set
 			{
 				propDescs[ID_Name].objProperty.setProperty(value);
-				((IProperties)this).Changed = true;
+				Changed = true;
 			}
 		}
 
@@ -456,7 +456,7 @@ namespace EPTab
 						clsPropPerformerProp ppPerformerProp = objAction.methodParams[0] as clsPropPerformerProp;
 						clsPerformerProp pp = objAction.methodParams[0].getValue() as clsPerformerProp;
 						if(pp!=null && ppPerformerProp != null)
-							((IProperties)this).setProperty(pp.PropertyID,pp.AdditionalID,objAction.methodParams[1].getCoreValue(pp.AdditionalID));
+							setProperty(pp.PropertyID,pp.AdditionalID,objAction.methodParams[1].getCoreValue(pp.AdditionalID));
 					}
 						break;
 					case IDM_AssignActs:
@@ -467,7 +467,7 @@ namespace EPTab
 							clsPerformerActions acts = objAction.methodParams[1].getCoreValue() as clsPerformerActions;
 							if(acts!=null)
 							{
-								IEvent evt = ((IPerformer)this).getEventByID(paramEventID.EventID);
+								IEvent evt = getEventByID(paramEventID.EventID);
 								if(evt!=null && clsAppGlobals.OnLoadEventHandler!=null)
 								{
 									// The task is loaded through the global handler. The flag
@@ -525,14 +525,14 @@ namespace EPTab
 		public void OnLanguageChange()
 		{
 			bool bReload = false;
-			((IProperties)this).OnPropertyChange(ID_Text,null,ref bReload);
-			((IProperties)this).OnPropertyChange(ID_Font,null,ref bReload);
+			OnPropertyChange(ID_Text,null,ref bReload);
+			OnPropertyChange(ID_Font,null,ref bReload);
 		}
 
 		public void setDefault()
 		{
 			// The current instance name is used as the default name and caption.
-			string sName = ((Iepid)this).InstanceName;
+			string sName = InstanceName;
 			propDescs[ID_Name].objProperty.setProperty(sName);
 			this.Text = sName;
 			propDescs[ID_Text].objProperty.setProperty(sName);
@@ -551,7 +551,7 @@ namespace EPTab
 				// stored value is reapplied after loading.
 				for(int nIndex=ID_Left; nIndex<=PropertyCount-1; nIndex++)
 				{
-					((IProperties)this).OnPropertyChange(nIndex,null,ref bReload);
+					OnPropertyChange(nIndex,null,ref bReload);
 				}
 			}
 			catch(Exception exp) 
@@ -935,7 +935,7 @@ namespace EPTab
 								catch(Exception exp)
 								{
 									if(!clsAppGlobals.RunMode)
-										clsAppGlobals.MsgBox(null,exp.Message,clsAppGlobals.objUIText.GetText(ep.objMsg,(ushort)75),MessageBoxButtons.OK,MessageBoxIcon.Error);
+										clsAppGlobals.MsgBox(null,exp.Message,clsAppGlobals.objUIText.GetText(ep.objMsg,75),MessageBoxButtons.OK,MessageBoxIcon.Error);
 								}
 							}
 							if(old != null && old != this.BackgroundImage) old.Dispose();
@@ -1043,10 +1043,8 @@ namespace EPTab
 				// changed.
 				if(bChanged)
 				{
-					{
-						bool bt = false;
-						((IProperties)this).OnPropertyChange(index,oValue,ref bt);
-					}
+					bool bt = false;
+					OnPropertyChange(index,oValue,ref bt);
 				}
 			}
 		}
@@ -1098,7 +1096,6 @@ namespace EPTab
 				ChildItemIndex = info.GetInt32("_idx_");
 			}
 			catch {}
-			int vers = serializer.VERSION;
 		}
 		#endregion
 

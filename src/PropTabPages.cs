@@ -55,8 +55,7 @@ namespace EPTab {
 				for(i=0;i<size;i++) {
 					// Each page is cloned through ClonePerformer; a clone that is not an EPTabPage
 					// is stored as null.
-					IPerformer x = clsAppGlobals.ClonePerformer((IPerformer)this.Pages[i]);
-					ret.Pages[i] = x as EPTabPage;
+					ret.Pages[i] = clsAppGlobals.ClonePerformer(this.Pages[i]) as EPTabPage;
 				}
 			}
 			// The owner is shared with the copy, not cloned.
