@@ -370,13 +370,13 @@ namespace EPTab
                             {
                                 // getEventByID also resolves per-key IDs, so actions can be
                                 // assigned to a single key.
-                                EPControl.IEvent ictl = getEventByID(evid.EventID);
-                                if (ictl != null && EPControl.clsAppGlobals.OnLoadEventHandler != null)
+                                EPControl.IEvent evt = getEventByID(evid.EventID);
+                                if (evt != null && EPControl.clsAppGlobals.OnLoadEventHandler != null)
                                 {
                                     // Nothing is assigned when the host has not set
                                     // OnLoadEventHandler.
                                     EPControl.clsTask ts = EPControl.clsAppGlobals.OnLoadEventHandler(!pfms.bIsTask, pfms.ActionID);
-                                    ictl.getBaseEvent().setTask(ts);
+                                    evt.getBaseEvent().setTask(ts);
                                 }
                             }
                         }
@@ -423,8 +423,8 @@ namespace EPTab
 		public void OnLanguageChange()
 		{
 			// Reapplying the font property refreshes the text after a language change.
-			bool a = false;
-			OnPropertyChange(ID_Font, null, ref a);
+			bool bReload = false;
+			OnPropertyChange(ID_Font, null, ref bReload);
 		}
 
 		/// <summary>

@@ -228,11 +228,11 @@ namespace EPTab
 
 			objMethods[IDM_AssignActs] = new clsMethod("AssignActions","Assign actions to an event.",IDM_AssignActs,2);
 			clsEventID evtID = new clsEventID();
-			clsPerformer ctrl = new clsPerformer();
-			ctrl.ControlID = 0;
-			ctrl.PageID = 0;
+			clsPerformer evtOwner = new clsPerformer();
+			evtOwner.ControlID = 0;
+			evtOwner.PageID = 0;
 			evtID.EventID = IDE_Click;
-			evtID.EventOwner = ctrl;
+			evtID.EventOwner = evtOwner;
 			clsPropEventDesc pevtInfo = new clsPropEventDesc(0,false,evtID);
 			pevtInfo.bWritableEvent = false;
 			objMethods[IDM_AssignActs].DefineParameter(0,"Event","The event to assign the actions to.",pevtInfo);
@@ -958,9 +958,9 @@ namespace EPTab
 						case ID_Menu:
 						{
 							clsMenuPerformer performerMenu = null;
-							clsPropPerformer objPPid = propDescs[ID_Menu].objProperty as clsPropPerformer;
-							if(objPPid!=null)
-								performerMenu = objPPid.Performer as clsMenuPerformer;
+							clsPropPerformer propMenuPerf = propDescs[ID_Menu].objProperty as clsPropPerformer;
+							if(propMenuPerf!=null)
+								performerMenu = propMenuPerf.Performer as clsMenuPerformer;
 							// No menu performer, or one that is not a menu, removes the context
 							// menu.
 							if(performerMenu!=null)

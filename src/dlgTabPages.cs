@@ -363,10 +363,10 @@ namespace EPTab
             {
                 // Same drag rule as the vertical splitter, applied to Y. The top edge must stay
                 // below lstProp.Top and 20 pixels above the bottom edge.
-                int x = e.Y - y0 + lblSepH.Top;
-                if (x > lstProp.Top && x < (ClientSize.Height-20))
+                int y = e.Y - y0 + lblSepH.Top;
+                if (y > lstProp.Top && y < (ClientSize.Height-20))
                 {
-                    lblSepH.Top = x;
+                    lblSepH.Top = y;
                     dlgTabPages_Resize(this, null);
                 }
             }
